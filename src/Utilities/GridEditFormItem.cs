@@ -36,6 +36,10 @@ namespace ZALLAFEN.DXWebForm.Engine.Utilities
                 {
                     throw new Exception("Unable to find Editor Control");
                 }
+                if (this.EditorType == GridEditType.Date)
+                {
+                    return ((ASPxDateEdit)editor).Value;
+                }
                 if (this.EditorType == GridEditType.Spin)
                 {
                     return ((ASPxSpinEdit)editor).Value;

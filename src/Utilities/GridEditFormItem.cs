@@ -31,7 +31,7 @@ namespace ZALLAFEN.DXWebForm.Engine.Utilities
             }
             else
             {
-                System.Web.UI.Control editor = grid.FindEditRowCellTemplateControl(column, "GridValue_" + Id);
+                Control editor = grid.FindEditRowCellTemplateControl(column, "GridValue_" + Id);
                 if (editor == null)
                 {
                     throw new Exception("Unable to find Editor Control");
